@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using DataStructSetLib;
+using ArtikelCodeParser;
+using UsbProtocoll;
+
+namespace ModuleUs
+{
+    /// <summary>
+    /// A fieldbus interface module that is either network or bus, depending on the constructor
+    /// argument. Its labels are fixed.
+    /// </summary>
+    [global::System.Serializable]
+    public class ProfiSafeSrc : ModuleAbstract, IControlUnit
+    {
+        string decription = "";
+        bool isProfiNet = false;
+        bool profiSafe = false;
+
+        private string versionCpu1 = "";
+
+        private string versionCpu2 = "";
+
+        public string VersionCpu1
+        {
+            get { return versionCpu1; }
+            set { versionCpu1 = value; }
+        }
+
+        public string VersionCpu2
+        {
+            get { return versionCpu2; }
+            set { versionCpu2 = value; }
+        }
+
+        public bool IsProfiNet
+        {
+            get { return isProfiNet; }
+            set { isProfiNet = value; }
+        }
+
+        public bool ProfiSafe
+        {
+            get { return profiSafe; }
+            set { profiSafe = value; }
+        }
+
+        /// <summary>
+        /// The first label is taken from this choice, so it has to be made at construction.
+        /// </summary>
+        public ProfiSafeSrc(bool profiNet)
+        {
+            isProfiNet = profiNet;
+            
+            if (profiNet)
+            {
+                decription = "ProfiNet";
+            }
+            else
+            {
+                decription = "ProfiBus";
+            }
+            
+        }
+
+        /// <summary>
+        /// Only the first label is saved, since the other two are fixed values.
+        /// </summary>
+        public IModuleStruct CopyToStruct()
+        {
+            ProfiSafeSrcStruct pSaf = new ProfiSafeSrcStruct();
+            pSaf.userDescription = this.UserDescription[0];           
+            pSaf.isProfiNet = this.isProfiNet;
+            pSaf.VersionCpu1 = VersionCpu1;
+            pSaf.VersionCpu2 = VersionCpu2;
+            pSaf.isProfiSafe = this.ProfiSafe;
+            return pSaf;
+        }
+
+        public void WriteData2Device()
+        {
+            return;
+        }
+
+        public Dictionary<string, string> GetStringValCsvExport()
+        {
+            return new Dictionary<string, string> {
+                { "Id", Ident },
+                { "Firmware_CPU1", this.VersionCpu1 },
+                { "Firmware_CPU2", this.VersionCpu2 },
+                { "UserDescriptionS1", this.UserDescription[0].value },
+                { "UserDescriptionS2", this.UserDescription[1].value },
+                { "UserDescriptionS3", this.UserDescription[2].value },
+                { "Type", ArtikelCode.GetModulNameByTyp((int)Typ).ToString() },
+                { "TerminalBox", KlemmkastenNbr.ToString() }};
+        }
+
+        /// <summary>
+        /// Typ is always set to ModulProfiBus, even when the module was built for network. Neither
+        /// objTemp nor exponent is used.
+        /// </summary>
+        public void FillModuleFromProtokoll(string masterIdent, int exponent, object objTemp = null)
+        {
+            this.Init = true; //during init status of module noch report notification about changes            
+
+            object objTemp2 = ProtokollFactory.Get().GetModuleById(this.ModuleNbr);
+            this.Typ = ModuleType.ModulProfiBus;
+            var single = ((SysGrundDatenGenericModule)objTemp2);
+            SingleValueString str1 = new SingleValueString
+            {
+                value = this.decription,
+                max = 18,
+                min = 0
+            };
+            SingleValueString str2 = new SingleValueString
+            {
+                value = "",
+                max = 18,
+                min = 0
+            };
+            SingleValueString str3 = new SingleValueString
+            {
+                value = "-",
+                max = 18,
+                min = 0
+            };
+            this.UserDescription = new List<SingleValueString>() { str1, str2, str3 };
+            this.VersionCpu1 = single.grundDaten.szVersNummerCPU1;
+            this.VersionCpu2 = single.grundDaten.szVersNummerCPU2;
+            this.Ident = masterIdent + "-" + this.ModuleNbr;
+            this.Init = false;
+        }
+    }
+}
