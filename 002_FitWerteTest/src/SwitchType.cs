@@ -28,6 +28,9 @@ namespace FitWerteTest
     {
         keinBus = 0,
         SPB = 1,
-        SPN = 2
+        SPN = 2,
+        Parallel = keinBus,
+        Serial = SPB,
+        Standart = SPN
     }
 }
