@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DataStructSetLib;
-using Resources;
-using Config;
 using System.Reflection;
 using UsbProtocoll;
 using System.Web;
@@ -180,9 +178,10 @@ namespace ModuleUs
     {
         /// <summary>
         /// Shared settings for every inner deserialize call. They must use this resolver, or the
-        /// recursion described above comes back.
+        /// recursion described above comes back. Lists are replaced, not appended to, so the
+        /// label and status slots the constructor holds don't stay in front of the saved ones.
         /// </summary>
-        private static Newtonsoft.Json.JsonSerializerSettings SpecifiedSubclassConversion = new Newtonsoft.Json.JsonSerializerSettings() { ContractResolver = new BaseSpecifiedConcreteClassConverter() };
+        private static Newtonsoft.Json.JsonSerializerSettings SpecifiedSubclassConversion = new Newtonsoft.Json.JsonSerializerSettings() { ContractResolver = new BaseSpecifiedConcreteClassConverter(), ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace };
         /// <summary>
         /// Read-only converter. Saving uses the default serializer, so the "Typ" field it writes is
         /// what ReadJson dispatches on.
@@ -246,6 +245,12 @@ namespace ModuleUs
                     break;
                 case ModuleType.ssi:
                     retval = Newtonsoft.Json.JsonConvert.DeserializeObject<SSI>(jo.ToString(), SpecifiedSubclassConversion);
+                    break;
+                case ModuleType.SIPOS:
+                    retval = Newtonsoft.Json.JsonConvert.DeserializeObject<Sipos>(jo.ToString(), SpecifiedSubclassConversion);
+                    break;
+                case ModuleType.ModulProfiNet:
+                    retval = Newtonsoft.Json.JsonConvert.DeserializeObject<ProfiNet>(jo.ToString(), SpecifiedSubclassConversion);
                     break;
 
                 case ModuleType.scuMaster:

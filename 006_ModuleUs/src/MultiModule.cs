@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataStructSetLib;
-using Resources;
-using Config;
 using UsbProtocoll;
 using System.Web;
 

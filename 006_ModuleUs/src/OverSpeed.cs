@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataStructSetLib;
-using Config;
-using Resources;
 using UsbProtocoll;
 using System.Web;
 using Tools;

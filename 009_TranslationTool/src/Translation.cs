@@ -34,7 +34,7 @@ namespace TranslationTool
         {
             if (translation == null)
             {
-                translation = new Translation(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Phrases.csv"));
+                translation = new Translation(Path.Combine(Path.GetDirectoryName(typeof(TranslationFactory).Assembly.Location), "Phrases.csv"));
             }
             return translation;
         }
