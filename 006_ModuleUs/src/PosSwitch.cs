@@ -233,12 +233,10 @@ namespace ModuleUs
                 // List<PossitionSwitchData>.
                 List<PossitionSwitchData> posSw = (List<PossitionSwitchData>)objTmp;
 
-                // A single struct is reused for all entries. It is a value type, so each Add
-                // stores a copy, but fields not set in a later pass keep values from the previous
-                // entry.
-                PosSwitchListStruct temp = new PosSwitchListStruct();
                 foreach (PossitionSwitchData item in posSw)
                 {
+                    // A new struct for each entry, so no field keeps a value of the previous one.
+                    PosSwitchListStruct temp = new PosSwitchListStruct();
                     List<double> listOfPos = new List<double>();
                     // Each position pair is flattened into fields p1, p2, p3 and so on by
                     // reflection. For example, two pairs fill p1 to p4. More pairs than there are
@@ -282,8 +280,7 @@ namespace ModuleUs
                     }
                     temp.speedLimitWarning = item.SpeedLimitWarning;
 
-                    // The speed limits are copied only when a warning is set. Otherwise they keep
-                    // earlier values, which may come from the previous switch.
+                    // The speed limits are copied only when a warning is set. Otherwise they stay 0.
                     if (item.SpeedLimitWarning > 0)
                     {
                         temp.speedLimitH = item.SpeedLimitH;
