@@ -42,7 +42,7 @@ namespace UsbProtocoll
         public int WritePara(int moduleNbr, int switchNbr, bool isErrorOut, bool isErrorOutOverWriten, int pairCount, bool invert, List<PosSwitchListStruct> switches)
         {
             SimulatedScu scu = SimulatedScu.Current;
-            scu.GetModuleById(moduleNbr);
+            scu.checkModule(moduleNbr);
             PosSwitchListStruct sw = switches[0];
             sw.isErrorOut = isErrorOut;
             sw.isErrorOutOverWriten = isErrorOutOverWriten;
@@ -68,8 +68,8 @@ namespace UsbProtocoll
         public void WriteOverspeedPara(int moduleNbr, OverSpeedStruct para)
         {
             SimulatedScu scu = SimulatedScu.Current;
-            scu.GetModuleById(moduleNbr);
-            para.switches = para.switches.Select(row => (SingleValueDouble[])row.Clone()).ToList();
+            scu.checkModule(moduleNbr);
+            para.switches = SimulatedScu.CopyRows(para.switches);
             scu.OverSpeeds[moduleNbr] = para;
             scu.Changed();
         }

@@ -140,6 +140,14 @@ namespace UsbProtocoll
             get { return lastChange.HasValue ? lastChange.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : ""; }
         }
 
+        /// <summary>
+        /// The overspeed rows copied, so the stored parameters share no array with a module.
+        /// </summary>
+        internal static List<SingleValueDouble[]> CopyRows(List<SingleValueDouble[]> rows)
+        {
+            return rows.Select(row => (SingleValueDouble[])row.Clone()).ToList();
+        }
+
         internal void Changed()
         {
             lastChange = DateTime.Now;
@@ -156,7 +164,7 @@ namespace UsbProtocoll
             return new CurrentUpdatedValues { currentPossition = Measured.currentPossition, currentDrive = Measured.currentDrive, currentPower = Measured.currentPower };
         }
 
-        private void checkModule(int moduleNbr)
+        internal void checkModule(int moduleNbr)
         {
             require();
             if (!Modules.ContainsKey(moduleNbr))
@@ -199,7 +207,7 @@ namespace UsbProtocoll
             }
             if (OverSpeeds.TryGetValue(moduleNbr, out overSpeed))
             {
-                overSpeed.switches = overSpeed.switches.Select(row => (SingleValueDouble[])row.Clone()).ToList();
+                overSpeed.switches = CopyRows(overSpeed.switches);
                 return overSpeed;
             }
             return null;
