@@ -31,12 +31,6 @@ namespace ZipExample
             using (IZip zip = new IonicZipWrapper())
             {
                 zip.Open(archive, "secret");
-                foreach (IZipEntry entry in zip.GetEntries())
-                {
-                    MemoryStream ms = new MemoryStream();
-                    entry.ExtractWithPassword(ms, "secret");
-                    Console.WriteLine(entry.Name + ": " + Encoding.UTF8.GetString(ms.ToArray()).TrimStart((char)0xFEFF));
-                }
                 try
                 {
                     zip.GetEntries()[0].ExtractWithPassword(new MemoryStream(), "wrong");
@@ -44,6 +38,12 @@ namespace ZipExample
                 catch (CustomBadPasswordException)
                 {
                     Console.WriteLine("wrong password: CustomBadPasswordException");
+                }
+                foreach (IZipEntry entry in zip.GetEntries())
+                {
+                    MemoryStream ms = new MemoryStream();
+                    entry.ExtractWithPassword(ms, "secret");
+                    Console.WriteLine(entry.Name + ": " + Encoding.UTF8.GetString(ms.ToArray()).TrimStart((char)0xFEFF));
                 }
             }
         }
