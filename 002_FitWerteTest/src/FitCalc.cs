@@ -130,7 +130,7 @@ namespace FitWerteTest
             // Converts FIT into years: 10^9 hours divided by the total rate, divided by 8760 hours
             // per year.
             Mttf = Math.Pow(10, 9.0) / (8760 * (mtt + scuLambdaD + lambdaD));
-            // The bus contribution inside DdSum is the fixed DBus value of 1, not lambdaDD.
+            // The bus contribution inside DdSum is the fixed DdBus value of 1, not lambdaDD.
             Dc = (list.DdSum + scuLambdaDD + lambdaDD) / (mtt + scuLambdaD + lambdaD);
 
             // Runs last because it reads ScuDiagnoseInterval and the list sums filled in above.

@@ -29,7 +29,7 @@ namespace FitWerteTest
         double factorCommonCause = 0.02;
 
         /// <summary>
-        /// Fixed bus contribution that DdSum adds, whether or not a bus is selected.
+        /// Fixed bus contributions; DdSum adds ddBus, whether or not a bus is selected.
         /// </summary>
         double dBus = 1;
         double ddBus = 1;
@@ -153,7 +153,7 @@ namespace FitWerteTest
 
             // The common-cause share is added on top of the channel sums, so DC counts it as
             // detected.
-            DdSum = DdOnly + DBus + ddCommonCause;
+            DdSum = DdOnly + DdBus + ddCommonCause;
         }
 
         private void calcLamdaDDCommonCause()

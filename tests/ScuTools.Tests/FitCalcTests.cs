@@ -55,5 +55,13 @@ namespace ScuTools.Tests
             Assert.Equal(1e9 / (8760 * d), withSwitchModule.Mttf, 9);
             Assert.Equal(dd / d, withSwitchModule.Dc, 12);
         }
+
+        [Fact]
+        public void DdSumAddsTheBusDdRateNotTheBusTotal()
+        {
+            SGSList list = new SGSList { DBus = 5, DdBus = 2 };
+            list.calculate();
+            Assert.Equal(2, list.DdSum);
+        }
     }
 }
