@@ -79,6 +79,9 @@ namespace FitGui
                 txtPfd.Text = "";
                 txtPfh.Text = "";
                 txtDc.Text = "";
+                // Stays off unless analyse accepts the code, so no invalid or partial panel is
+                // calculated.
+                cmdCalc.Enabled = false;
 
                 
                 // analyse may throw on an unknown token. The catch then reports it, and the panel
@@ -96,6 +99,7 @@ namespace FitGui
                     // layout stays.
                     picScu.Visible = false;
                     lblUnitInfo.Visible = false;
+                    panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
                     panMain.Controls.Clear();
                 }
                 
@@ -150,6 +154,7 @@ namespace FitGui
                 isErc = true;
             }
 
+            panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
             panMain.Controls.Clear();
 
             int moduleCount = 0;
@@ -625,6 +630,7 @@ namespace FitGui
             }
             this.fillGrid();
             // Clears modules built for the previous family. A new code needs generate again.
+            panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
             panMain.Controls.Clear();
         }
 

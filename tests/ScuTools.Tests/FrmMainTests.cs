@@ -112,11 +112,13 @@ namespace ScuTools.Tests
                 Assert.Equal("SGS/SRC", ((CtrlSgsDoppelt)modules[0]).Controls.OfType<GroupBox>().Single().Text);
                 Assert.Equal("SPB", ((CtrlBus)modules[1]).NameBus);
                 Assert.Equal("EPF", ((CtrlBus)modules[2]).NameBus);
+                Assert.True(Get<Button>(frm, "cmdCalc").Enabled);
 
                 Get<TextBox>(frm, "txtId").Text = "DD-DD-DD-D-A";
                 Call(frm, "generate");
                 Assert.Empty(Modules(frm));
                 Assert.False(Get<PictureBox>(frm, "picScu").Visible);
+                Assert.False(Get<Button>(frm, "cmdCalc").Enabled);
 
                 Assert.Throws<Exception>(() => Call(frm, "analyse", "USC42-X"));
                 Assert.Throws<Exception>(() => Call(frm, "analyse", "ERC40-A"));
