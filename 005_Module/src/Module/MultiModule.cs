@@ -94,8 +94,9 @@ namespace Module {
       // ModuleCount lets a reader of the report know how many Module_N_ column groups follow.
       csvDict.Add("ModuleCount", moduleList.Count.ToString());
       List<Dictionary<string, string>> moduleCsvList = new List<Dictionary<string, string>>();
+      // An empty slot gives no keys but keeps its number, as copyToStruct keeps its slot.
       foreach (Module module in this.moduleList)
-        moduleCsvList.Add(((IControlUnit)module).getStringValCsvExport());
+        moduleCsvList.Add(module == null ? new Dictionary<string, string>() : ((IControlUnit)module).getStringValCsvExport());
       int i = 1;
       foreach (Dictionary<string,string> moduleCsv in moduleCsvList) {
         foreach (string key in moduleCsv.Keys)

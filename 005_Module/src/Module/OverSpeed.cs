@@ -200,12 +200,11 @@ namespace Module {
       }
       if (validObj) {
         Typ = ModuleTypes.OverSpeed;
-        // When the struct is applied, all switches are enabled and Invert is cleared regardless of
-        // what the struct holds.
-        S1Activ = DataStructSetLib.SwitchStatus.enabled;
-        S2Activ = DataStructSetLib.SwitchStatus.enabled;
-        S3Activ = DataStructSetLib.SwitchStatus.enabled;
-        Invert = false;
+        // The switch states and Invert come from the struct, as it was saved.
+        S1Activ = sgsOverspeedPara.s1Activ;
+        S2Activ = sgsOverspeedPara.s2Activ;
+        S3Activ = sgsOverspeedPara.s3Activ;
+        Invert = sgsOverspeedPara.invert;
         Drehrichtungsabhaenging = sgsOverspeedPara.drehrichtungsabhaenging;
         Unterdrehzahl = sgsOverspeedPara.unterdrehzahl;
         Delay = sgsOverspeedPara.delay;

@@ -199,14 +199,14 @@ namespace Module
             mStruct.SgsGrenzwerte = SgsGrenzwerte;
             mStruct.scuSpeedValues = SgsSpeedValues;
             // The stored posSpeedEnabled is taken from DriveSelect, overriding the value copied
-            // above: Drive gives false, anything else true.
+            // above: Drive gives true, anything else false, as initBasicSettingsTab maps it.
             if (DriveSelect == DriveSelect.Drive)
             {
-                mStruct.posSpeedEnabled = false;
+                mStruct.posSpeedEnabled = true;
             }
             else
             {
-                mStruct.posSpeedEnabled = true;
+                mStruct.posSpeedEnabled = false;
             }
 
             mStruct.errorLog = ErrorLog;
@@ -274,21 +274,21 @@ namespace Module
             }
             return vals;
         }
-        SingleValueDouble currentPower;
+        SingleValueDouble currentPower = new SingleValueDouble();
         public DataStructSetLib.SingleValueDouble CurrentPower
         {
             get { return currentPower; }
             set { currentPower = value; }
         }
 
-        SingleValueDouble currentDrive;
+        SingleValueDouble currentDrive = new SingleValueDouble();
 
         public SingleValueDouble CurrentDrive
         {
             get { return currentDrive; }
             set { currentDrive = value; }
         }
-        SingleValueDouble currentPossition;
+        SingleValueDouble currentPossition = new SingleValueDouble();
 
         public SingleValueDouble CurrentPossition
         {
@@ -709,7 +709,7 @@ namespace Module
         private void initBasicSettingsTab()
         {
             PosSpeedEnabled = masterData.PosSpeedEnable;
-            // PosSpeedEnable true maps to Drive, false to Power; copyToStruct uses the inverse
+            // PosSpeedEnable true maps to Drive, false to Power; copyToStruct uses the same
             // mapping.
             if (masterData.PosSpeedEnable)
             {
@@ -887,8 +887,6 @@ namespace Module
             csvExport.Add("UpperBorder", UsbProtocoll.DataType.getDoubleEng((double)rangeSettings.UpperBorder.Value));
             csvExport.Add("LowerKalibPos", UsbProtocoll.DataType.getDoubleEng((double)rangeSettings.LowerKalibPos.Value));
             csvExport.Add("UpperKalibPos", UsbProtocoll.DataType.getDoubleEng((double)rangeSettings.UpperKalibPos.Value));
-            // CurrentPower, CurrentDrive and CurrentPossition have no initial value, so they must
-            // be set before export.
             csvExport.Add("currentPower",UsbProtocoll.DataType.getDoubleEng((double)CurrentPower.Value));
             csvExport.Add("currentDrive", UsbProtocoll.DataType.getDoubleEng((double)CurrentDrive.Value));
             csvExport.Add("currentPossition", UsbProtocoll.DataType.getDoubleEng((double)CurrentPossition.Value));

@@ -138,9 +138,10 @@ namespace ModuleUs
 
             List<Dictionary<string, string>> csvList = new List<Dictionary<string, string>>();
 
+            // An empty slot gives no keys but keeps its number, as copyToStruct keeps its slot.
             foreach (ModuleAbstract unit in moduleList)
             {
-                csvList.Add(((IControlUnit)unit).getStringValCsvExport());
+                csvList.Add(unit == null ? new Dictionary<string, string>() : ((IControlUnit)unit).getStringValCsvExport());
             }
 
             int nbr = 1;

@@ -271,12 +271,11 @@ namespace ModuleUs
 			if (readSuccess)
 			{
 				this.Typ = ModuleTypes.OverSpeed;
-				// A successful read still forces all three outputs to Conduct and Invert to false
-				// instead of taking them from the record.
-				S1Activ = DataStructSetLib.SwitchStatus.Conduct;
-				S2Activ = DataStructSetLib.SwitchStatus.Conduct;
-				S3Activ = DataStructSetLib.SwitchStatus.Conduct;
-				this.Invert = false;
+				// The outputs and Invert are taken from the record.
+				S1Activ = moduleParam.s1Activ;
+				S2Activ = moduleParam.s2Activ;
+				S3Activ = moduleParam.s3Activ;
+				this.Invert = moduleParam.invert;
 				this.Drehrichtungsabhaenging = moduleParam.drehrichtungsabhaenging;
 				this.Unterdrehzahl = moduleParam.unterdrehzahl;
 				this.Delay = moduleParam.delay;
