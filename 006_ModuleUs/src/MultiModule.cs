@@ -135,9 +135,10 @@ namespace ModuleUs
 
             List<Dictionary<string, string>> slaveList = new List<Dictionary<string, string>>();
 
-            // A null entry in ModuleList throws here, even though CopyToStruct allows nulls.
+            // A null entry in ModuleList gives no keys but keeps its number, as CopyToStruct
+            // keeps its slot.
             foreach (ModuleAbstract module in moduleList)
-                slaveList.Add((module as IControlUnit).GetStringValCsvExport());
+                slaveList.Add(module == null ? new Dictionary<string, string>() : (module as IControlUnit).GetStringValCsvExport());
 
             int moduleNumber = 1;
 

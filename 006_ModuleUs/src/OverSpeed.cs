@@ -72,9 +72,9 @@ namespace ModuleUs
         }
 
         /// <summary>
-        /// Sets defaults used for a new module or when the device read fails. A multi-module item
-        /// gets two zeroed rows with only S1 active. A standalone module gets six rows with S1 to
-        /// S3 active.
+        /// Sets defaults used for a new module or when the device holds no parameters. A
+        /// multi-module item gets two zeroed rows with only S1 active. A standalone module gets six
+        /// rows with S1 to S3 active.
         /// </summary>
         public void InitEmpty(bool isUserDescEmpty)
         {
@@ -328,7 +328,9 @@ namespace ModuleUs
                 }
                 catch (Exception)
                 {
-                    objTmp = null;
+                    // A failed read is passed on, so no default template overwrites the device's
+                    // parameters.
+                    throw;
                 }
             }
 
@@ -353,12 +355,11 @@ namespace ModuleUs
             {
                 #region B_Fix
                 Typ = ModuleType.sos_Master;
-                // Outputs are always set active and Invert always false, no matter what the device
-                // returned.
-                S1Activ = DataStructSetLib.SwitchStatus.activated;
-                S2Activ = DataStructSetLib.SwitchStatus.activated;
-                S3Activ = DataStructSetLib.SwitchStatus.activated;
-                Invert = false;
+                // Outputs and Invert are taken from what the device returned.
+                S1Activ = sos.s1Activ;
+                S2Activ = sos.s2Activ;
+                S3Activ = sos.s3Activ;
+                Invert = sos.invert;
                 Drehrichtungsabhaenging = sos.drehrichtungsabhaenging;
                 Unterdrehzahl = sos.unterdrehzahl;
                 Delay = sos.delay;
@@ -371,7 +372,7 @@ namespace ModuleUs
                 InitEmpty(false);
 
             #region Z_Fix
-            // Runs on both paths. After a failed read, these values come from a new, default
+            // Runs on both paths. Without parameters, these values come from a new, default
             // OverSpeedStruct.
             s1IsErrorOut = sos.s1_isErrorOut;
             s2IsErrorOut = sos.s2_isErrorOut;
@@ -487,14 +488,17 @@ namespace ModuleUs
         }
 
         /// <summary>
-        /// Returns false instead of throwing when pos is out of range.
+        /// Returns false instead of throwing when pos is out of range or the row is longer than
+        /// five. The row is stored as a copy, as the Switches setter does.
         /// </summary>
         public bool ReplaceSwitch(int pos, SingleValueDouble[] val2Add)
         {
             bool retVal = true;
             try
             {
-                switches[pos] = val2Add;
+                SingleValueDouble[] row = new SingleValueDouble[5];
+                Array.Copy(val2Add, row, val2Add.Length);
+                switches[pos] = row;
                 SetChange(ref switchesHasChanged);
             }
             catch (Exception)

@@ -221,9 +221,9 @@ namespace ModuleUs
                 }
                 catch (Exception ex)
                 {
-                    // A failed read is treated the same as having no data, so the
-                    // three-empty-switch template is used.
-                    objTmp = null;
+                    // A failed read is passed on. Only a module that stores no data gets the
+                    // three-empty-switch template, so no template overwrites the device's switches.
+                    throw;
                 }
             }
 

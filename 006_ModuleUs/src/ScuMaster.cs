@@ -505,13 +505,13 @@ namespace ModuleUs {
             scuMasterStoreData.SgsGrenzwerte = this.SgsGrenzwerte;
             scuMasterStoreData.scuSpeedValues = this.SgsSpeedValues;
             // PosSpeedEnabled is overwritten here from DriveSelect, so the value assigned a few
-            // lines above never survives: driveDreh stores false, any other drive stores true.
-            // This is the inverse of initBasicSettingsTab, which maps PosSpeedEnable true to
+            // lines above never survives: driveDreh stores true, any other drive stores false.
+            // This is the mapping of initBasicSettingsTab, which maps PosSpeedEnable true to
             // driveDreh.
             if (this.DriveSelect == DriveSelect.driveDreh) {
-                scuMasterStoreData.posSpeedEnabled = false;
-            } else {
                 scuMasterStoreData.posSpeedEnabled = true;
+            } else {
+                scuMasterStoreData.posSpeedEnabled = false;
             }
 
             scuMasterStoreData.errorLog = this.ErrorLog;
@@ -890,16 +890,13 @@ namespace ModuleUs {
                 // not written either.
                 switch (this.Betriebsart) {                    
                     case 2://position
-                        // The last argument is the Betriebsart held in masterData, not
-                        // this.Betriebsart, which selected the case. They only match if masterData
-                        // was filled from the device or set elsewhere beforehand.
-                        this.masterData.WrUserParaBasicPos(this.masterData.UntereSysGrenze, this.masterData.ObereSysGrenze, this.masterData.PresetValue, this.masterData.Faktor.value, this.masterData.Einheit, (Betriebsart)this.masterData.Betriebsart);
+                        this.masterData.WrUserParaBasicPos(this.masterData.UntereSysGrenze, this.masterData.ObereSysGrenze, this.masterData.PresetValue, this.masterData.Faktor.value, this.masterData.Einheit, (Betriebsart)this.Betriebsart);
                         break;
                     case 3://geschwindigkeit
                         this.masterData.WrUserParaBasicSpeed();
                         break;
                     case 4://flow
-                        this.masterData.WrUserParaBasicPos(this.masterData.UntereSysGrenze, this.masterData.ObereSysGrenze, this.masterData.PresetValue, this.masterData.Faktor.value, this.masterData.Einheit, (Betriebsart)this.masterData.Betriebsart);
+                        this.masterData.WrUserParaBasicPos(this.masterData.UntereSysGrenze, this.masterData.ObereSysGrenze, this.masterData.PresetValue, this.masterData.Faktor.value, this.masterData.Einheit, (Betriebsart)this.Betriebsart);
                         break;
                 }
             }
@@ -1063,8 +1060,7 @@ namespace ModuleUs {
         /// </summary>
         private void initBasicSettingsTab() {
             // A true PosSpeedEnable selects driveDreh and false selects drivePosGeber.
-            // CopyToStruct derives the stored flag from DriveSelect with the opposite sense, so a
-            // read followed by a struct copy stores the inverted flag.
+            // CopyToStruct derives the stored flag from DriveSelect with the same sense.
             this.PosSpeedEnabled = this.masterData.PosSpeedEnable;
             if (this.masterData.PosSpeedEnable) {
                 this.DriveSelect = DriveSelect.driveDreh;

@@ -53,7 +53,7 @@ namespace ModuleUs {
 
         public void FillModuleFromProtokoll(string masterIdent, int exponent, object objTmp = null) {
             // Init stays true while fields are loaded from the device and is cleared only at the
-            // end, after the versions are read.
+            // end, after the versions and the maximum slip are read.
             Init = true;
             SysGrundDatenGenericModule dat = (SysGrundDatenGenericModule)ProtokollFactory.Get().GetModuleById(ModuleNbr);
             var module = ModuleType.SIPOS;
@@ -83,6 +83,7 @@ namespace ModuleUs {
             Ident = masterIdent + "-" + ModuleNbr.ToString();
             VersionCpu1 = dat.grundDaten.szVersNummerCPU1;
             VersionCpu2 = dat.grundDaten.szVersNummerCPU2;
+            MaxSlip = siposData.RdMaxSlip();
             Init = false;
         }
 

@@ -77,6 +77,11 @@ namespace UsbProtocoll
 
     public class SiposData
     {
+        public double RdMaxSlip()
+        {
+            return SimulatedScu.Current.MaxSlip;
+        }
+
         public void WrMaxSlip(double maxSlip)
         {
             SimulatedScu scu = SimulatedScu.Current;

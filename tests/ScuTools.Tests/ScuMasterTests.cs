@@ -69,8 +69,10 @@ namespace ScuTools.Tests
         {
             foreach (string mode in new[] { "2", "4" })
             {
-                SimulatedScu scu = Controller.Connect("Betriebsart=" + mode);
+                // The mode chosen on the master is the one written, not the one read.
+                SimulatedScu scu = Controller.Connect("Betriebsart=2");
                 ScuMaster master = Filled();
+                master.Betriebsart = ushort.Parse(mode);
                 master.RangeSettings = Range(-10, 250.5, 1, 200);
                 master.PresetValue = 12.5;
                 master.Factor = new SingleValueDouble(2.5);
@@ -239,7 +241,7 @@ namespace ScuTools.Tests
         }
 
         [Fact]
-        public void CopyToStructStoresTheInvertedDriveFlagAndTheSubModuleIds()
+        public void CopyToStructStoresTheDriveFlagAsReadAndTheSubModuleIds()
         {
             Controller.Connect();
             ScuMaster master = Filled();
@@ -247,13 +249,13 @@ namespace ScuTools.Tests
             pos.FillModuleFromProtokoll(master.Ident, 0);
             master.AddModule(pos);
             ScuMasterStruct copy = (ScuMasterStruct)master.CopyToStruct();
-            Assert.False(copy.posSpeedEnabled);
+            Assert.True(copy.posSpeedEnabled);
             Assert.Equal("4711", copy.id);
             Assert.Equal("USC42-I-DD-A", copy.articelCode);
             Assert.Equal(new ScuMasterSubModules { id = "4711-1", moduleType = ModuleType.PosSwitch, klemmkastenNbr = 2 }, copy.subModuleIds[0]);
 
             master.DriveSelect = DriveSelect.drivePosGeber;
-            Assert.True(((ScuMasterStruct)master.CopyToStruct()).posSpeedEnabled);
+            Assert.False(((ScuMasterStruct)master.CopyToStruct()).posSpeedEnabled);
         }
 
         [Fact]

@@ -125,6 +125,8 @@ namespace ScuTools.Tests
             sos.S2IsErrorOut = true;
             sos.S3IsErrorOutOverWrite = true;
             sos.S1Invert = true;
+            sos.S2Activ = SwitchStatus.not_activated;
+            sos.Invert = true;
             sos.UserDescription[0] = Label("Motor");
             sos.WriteData2Device();
 
@@ -134,6 +136,8 @@ namespace ScuTools.Tests
             Assert.False(again.Delay);
             Assert.True(again.S2IsErrorOut && again.S3IsErrorOutOverWrite && again.S1Invert);
             Assert.False(again.S1IsErrorOut);
+            Assert.Equal(SwitchStatus.not_activated, again.S2Activ);
+            Assert.True(again.Invert);
             Assert.Equal("Motor", again.UserDescription[0].value);
 
             OverSpeedStruct copy = (OverSpeedStruct)again.CopyToStruct();
@@ -206,9 +210,8 @@ namespace ScuTools.Tests
             Assert.True(sos.IsMultiModule);
             Assert.Equal("Box A", copy.userDescription.value);
 
-            multi.ModuleList.RemoveAt(1);
             Dictionary<string, string> csv = multi.GetStringValCsvExport();
-            Assert.Equal("1", csv["ModuleCount"]);
+            Assert.Equal("2", csv["ModuleCount"]);
             Assert.Equal("4711-2", csv["Module_1_Id"]);
             Assert.Equal("-", csv["UserDescriptionS2"]);
             Assert.Equal("pos_multi", csv["Type"]);
@@ -254,7 +257,7 @@ namespace ScuTools.Tests
             Sipos again = Fill(new Sipos(), 6);
             Assert.Equal("Antrieb", again.UserDescription[0].value);
             Assert.Equal("4711-6", ((SiposStruct)again.CopyToStruct()).id);
-            Assert.Equal("0", again.GetStringValCsvExport()["MaxSlip"]);
+            Assert.Equal("2.5", again.GetStringValCsvExport()["MaxSlip"]);
             Assert.Equal("2.5", sipos.GetStringValCsvExport()["MaxSlip"]);
         }
 
@@ -270,6 +273,7 @@ namespace ScuTools.Tests
             OverSpeed sos = Fill(new OverSpeed(), 2);
             sos.UserDescription[0] = Label("Motor");
             MultiModule multi = Fill(new MultiModule(), 7);
+            multi.UserDescription[0] = Label("Box A");
             multi.ModuleList.Add(Fill(new OverSpeed { IsMultiModule = true }, 2));
             Sipos sipos = Fill(new Sipos(), 6);
             sipos.MaxSlip = 1.5;
