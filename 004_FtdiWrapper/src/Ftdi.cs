@@ -95,6 +95,11 @@ namespace FtdiWrapper
 
         protected virtual void Dispose(bool disposing)
         {
+            // Releases the driver handle, so the unit is free again.
+            if (disposing)
+            {
+                device.Close();
+            }
         }
 
         /// <summary>
@@ -155,6 +160,12 @@ namespace FtdiWrapper
                             }
                         }
                     }
+                }
+                // A unit whose line could not be set is closed again, so a later Open finds it
+                // free; ftStatus keeps the failure.
+                if (!isSuccess)
+                {
+                    device.Close();
                 }
             }
             return isSuccess;

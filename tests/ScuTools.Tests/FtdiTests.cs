@@ -52,6 +52,10 @@ namespace ScuTools.Tests
             Assert.False(ftdi.Write(new byte[] { 1 }));
             byte[] buffer = new byte[4];
             Assert.False(ftdi.Read(ref buffer));
+
+            Assert.True(ftdi.Open());
+            ftdi.Dispose();
+            Assert.False(ftdi.Write(new byte[] { 1 }));
         }
 
         [Fact]
