@@ -22,6 +22,7 @@ namespace ZipLibWrapper {
         protected CustomBadPasswordException(
             System.Runtime.Serialization.SerializationInfo serializationInfo, 
             System.Runtime.Serialization.StreamingContext streamingContext)
+            : base(serializationInfo, streamingContext)
         {
 
         }

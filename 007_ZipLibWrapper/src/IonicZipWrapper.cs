@@ -38,6 +38,7 @@ namespace ZipLibWrapper {
         }
 
         public void CreateFile(string filename, string pwd) {
+            Dispose(true);
             zipFile = new ZipFile(filename);
             // Password and AES-256 are set on the archive, so they apply to entries added after
             // this call.
@@ -45,6 +46,7 @@ namespace ZipLibWrapper {
         }
 
         public void CreateFile(string filename) {
+            Dispose(true);
             zipFile = new ZipFile(filename);
         }
 
@@ -54,6 +56,7 @@ namespace ZipLibWrapper {
         }
 
         public void Open(string fileName, string pwd) {
+            Dispose(true);
             zipFile = Ionic.Zip.ZipFile.Read(fileName);
             // Set after reading, so entries added later are encrypted with this password and
             // AES-256.
@@ -86,7 +89,7 @@ namespace ZipLibWrapper {
 
         #endregion
         protected virtual void Dispose(bool disposing) {
-            if (disposing) {
+            if (disposing && zipFile != null) {
                 zipFile.Dispose();
             }
         }
