@@ -96,15 +96,15 @@ namespace ModuleUs
         }
 
         /// <summary>
-        /// Typ is always set to ModulProfiBus, even when the module was built for network. Neither
-        /// objTemp nor exponent is used.
+        /// Typ follows the network or bus choice made at construction. Neither objTemp nor
+        /// exponent is used.
         /// </summary>
         public void FillModuleFromProtokoll(string masterIdent, int exponent, object objTemp = null)
         {
             this.Init = true; //during init status of module noch report notification about changes            
 
             object objTemp2 = ProtokollFactory.Get().GetModuleById(this.ModuleNbr);
-            this.Typ = ModuleType.ModulProfiBus;
+            this.Typ = isProfiNet ? ModuleType.ModulProfiNet : ModuleType.ModulProfiBus;
             var single = ((SysGrundDatenGenericModule)objTemp2);
             SingleValueString str1 = new SingleValueString
             {
