@@ -79,11 +79,11 @@ namespace FitWerteTest
         {
             Ta = t;
         }
-        public void setTermA(double lamdaDuCommonCause, double lamdaDDBus)
+        public void setTermA(double lamdaDuCommonCause, double lamdaDuBus)
         {
             // This is a common-cause term over a proof interval equal to the whole life. With rate
             // 1 FIT and 20 years, it is 1e-9 * 175200 / 4, which is about 4.4e-5.
-            termA = (lamdaDuCommonCause + lamdaDDBus) * zeitStd / 4 * Math.Pow(10, -9);
+            termA = (lamdaDuCommonCause + lamdaDuBus) * zeitStd / 4 * Math.Pow(10, -9);
         }
         public void setTermB(double commonCauseFactor, double duSum)
         {
