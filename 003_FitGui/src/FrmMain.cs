@@ -327,11 +327,11 @@ namespace FitGui
         private List<FitCalc> readValues()
         {
             BusType bus = BusType.Parallel;
-            List<SwitchValues[]> dicSwitchParams = new List<SwitchValues[]>();
+            List<SwitchValues[]> switchParams = new List<SwitchValues[]>();
 
             // txtDiag is hidden and defaults to "1000". Its text is only coloured when invalid, so
             // a bad value throws here and the caller shows its message.
-            Int32 siganalPower = Int32.Parse(txtDiag.Text);
+            Int32 signalPower = Int32.Parse(txtDiag.Text);
 
             foreach (UserControl uc in panMain.Controls)
             {
@@ -355,18 +355,18 @@ namespace FitGui
                     // switches stay at 0 in both halves of the pair.
                     if (lastBgs.cycle_s1 != 0)
                     {
-                        nextBgs.cycle_s1 = siganalPower;
+                        nextBgs.cycle_s1 = signalPower;
                     }
                     if (lastBgs.cycle_s2 != 0)
                     {
-                        nextBgs.cycle_s2 = siganalPower;
+                        nextBgs.cycle_s2 = signalPower;
                     }
                     if (lastBgs.cycle_s3 != 0)
                     {
-                        nextBgs.cycle_s3 = siganalPower;
+                        nextBgs.cycle_s3 = signalPower;
                     }
 
-                    dicSwitchParams.Add(new SwitchValues[] { lastBgs, nextBgs });
+                    switchParams.Add(new SwitchValues[] { lastBgs, nextBgs });
                 }
 
                 if (uc is CtrlSgsDoppelt)
@@ -382,9 +382,9 @@ namespace FitGui
                     // Both channels of a double module share this one object with all three cycles
                     // set, whatever their own entries.
                     SwitchValues nextBgs = new SwitchValues();
-                    nextBgs.cycle_s1 = siganalPower;
-                    nextBgs.cycle_s2 = siganalPower;
-                    nextBgs.cycle_s3 = siganalPower;
+                    nextBgs.cycle_s1 = signalPower;
+                    nextBgs.cycle_s2 = signalPower;
+                    nextBgs.cycle_s3 = signalPower;
 
                     SwitchValues lastBgs1 = new SwitchValues();
                     lastBgs1.cycle_s1 = Int32.Parse(ctrlValues[3]);
@@ -393,8 +393,8 @@ namespace FitGui
 
                     // Each channel becomes its own pair, so a double module yields two
                     // calculations.
-                    dicSwitchParams.Add(new SwitchValues[] { lastBgs, nextBgs });
-                    dicSwitchParams.Add(new SwitchValues[] { lastBgs1, nextBgs });
+                    switchParams.Add(new SwitchValues[] { lastBgs, nextBgs });
+                    switchParams.Add(new SwitchValues[] { lastBgs1, nextBgs });
                 }
 
                 // Bus type stays Parallel for EPF or no bus. SPB sets Serial and SPN sets
@@ -416,15 +416,15 @@ namespace FitGui
 
             List<FitCalc> fitCalcs = new List<FitCalc>();
             
-            foreach (SwitchValues[] values in dicSwitchParams)
+            foreach (SwitchValues[] values in switchParams)
             {
                 FitCalc fitCalc = new FitCalc();
                 fitCalc.calculate(values, bus,false);
                 fitCalcs.Add(fitCalc);
             }
 
-            // wenn dicSwichParams leer ist nur für Bus berechnen
-            if (dicSwitchParams.Count == 0)
+            // wenn switchParams leer ist nur für Bus berechnen
+            if (switchParams.Count == 0)
             {
                 FitCalc fitCalc = new FitCalc();
                 fitCalc.calculate(new SwitchValues[]{new SwitchValues(),new SwitchValues()}, bus, true);
@@ -468,15 +468,13 @@ namespace FitGui
                     }
                 }
 
-                FitCalc result = bestCalc;
-
                 // PFD uses invariant exponent format, so 0.000123 shows as "1.23E-004". The other
                 // three fields use the current culture.
-                this.txtPfd.Text = result.PfValues.SumPfd.ToString("E2", CultureInfo.InvariantCulture);
-                this.txtPfh.Text = Math.Round(result.PfValues.SumPfh, 2).ToString();
+                this.txtPfd.Text = bestCalc.PfValues.SumPfd.ToString("E2", CultureInfo.InvariantCulture);
+                this.txtPfh.Text = Math.Round(bestCalc.PfValues.SumPfh, 2).ToString();
                 // Dc is a fraction, so 0.987 shows as 98.7 percent.
-                this.txtDc.Text = Math.Round(result.Dc * 100, 1).ToString();
-                this.txtMttf.Text = Math.Round(result.Mttf, 1).ToString();
+                this.txtDc.Text = Math.Round(bestCalc.Dc * 100, 1).ToString();
+                this.txtMttf.Text = Math.Round(bestCalc.Mttf, 1).ToString();
             }
             catch (Exception)
             {
@@ -486,11 +484,9 @@ namespace FitGui
 
         private string makeVersioNbr()
         {
-            string versio = "";
             string vers = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            string[] numbers = vers.Split('.').ToArray();
-            versio = numbers[0] + "." + numbers[1] + "." + numbers[2];
-            return versio;
+            string[] numbers = vers.Split('.');
+            return numbers[0] + "." + numbers[1] + "." + numbers[2];
         }
 
         private void FrmMain_Load(object sender, EventArgs e)
