@@ -179,13 +179,13 @@ namespace FtdiWrapper
         public bool Read(ref byte[] buffer)
         {
             bool isSuccess = false;
-            uint numRxBytesAvaible = 0;
-            ftStatus = device.GetRxBytesAvailable(ref numRxBytesAvaible);
+            uint numRxBytesAvailable = 0;
+            ftStatus = device.GetRxBytesAvailable(ref numRxBytesAvailable);
             if (ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK) {
                 _log.LogError("Ftdi: GetRxBytesAvailable error");
             }
             uint numBytesRead = 0;
-            ftStatus = device.Read(buffer, numRxBytesAvaible, ref numBytesRead);
+            ftStatus = device.Read(buffer, numRxBytesAvailable, ref numBytesRead);
             if (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
             {
                 isSuccess = true;
