@@ -1,7 +1,7 @@
 // Stand-in for the FTDI D2XX USB driver (FTD2XX_NET). No converter hardware is needed: the units
 // it lists are named by the environment variable FTD2XX_STUB_UNITS (serial numbers separated by
 // commas; no units when unset). An opened unit is a loopback: what is written is queued and read
-// back. Written from the calls in 004_FtdiWrapper/src/Ftdi.cs only.
+// back. Written from the calls in FtdiWrapper/Ftdi.cs only.
 using System;
 using System.Collections.Generic;
 
