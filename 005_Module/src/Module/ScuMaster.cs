@@ -922,7 +922,7 @@ namespace Module
             csvExport.Add("factorExponent", factorExponent.ToString());
             csvExport.Add("MaschinenNr",maschinenNr);
             csvExport.Add("DeviceType",articelCode);
-            csvExport.Add("presetValue",UsbProtocoll.DataType.getDoubleEng((double)presetValue));
+            csvExport.Add("presetValue",UsbProtocoll.DataType.getDoubleEng(presetValue));
             string presetEnable = "false";
             if (PresetEnable == true)
             {
