@@ -36,15 +36,15 @@ namespace FitGui
                 // nach typ schauen
                 if (articleCode.Contains("USC42"))
                 {
-                    this.cmbDevTyp.SelectedIndex = 0;
+                    this.cmbDevTyp.SelectedIndex = (int)DeviceTypeHeader.USC42;
                 }
                 if (articleCode.Contains("ERC40"))
                 {
-                    this.cmbDevTyp.SelectedIndex = 1;
+                    this.cmbDevTyp.SelectedIndex = (int)DeviceTypeHeader.ERC40;
                 }
                 if (articleCode.Contains("UOC40"))
                 {
-                    this.cmbDevTyp.SelectedIndex = 2;
+                    this.cmbDevTyp.SelectedIndex = (int)DeviceTypeHeader.UOC40;
                 }
 
                 // Setting SelectedIndex above already rebuilds the legend through the selection
@@ -59,7 +59,7 @@ namespace FitGui
             }
             else
             {
-                this.cmbDevTyp.SelectedIndex = 0;
+                this.cmbDevTyp.SelectedIndex = (int)DeviceTypeHeader.USC42;
             }
         }
 
