@@ -45,7 +45,7 @@ namespace ZipLibWrapper
                 // type.
                 entry.ExtractWithPassword(ms, pwd);
             }
-            catch (BadPasswordException e)
+            catch (BadPasswordException)
             {
                 throw new CustomBadPasswordException();
             }
