@@ -61,16 +61,16 @@ namespace ModuleUs
             Init = true;
 
             IProtokoll prot = ProtokollFactory.Get();
-            SysGrundDatenGenericModule moduleGrudData = (SysGrundDatenGenericModule)prot.GetModuleById(ModuleNbr);
+            SysGrundDatenGenericModule moduleGrundData = (SysGrundDatenGenericModule)prot.GetModuleById(ModuleNbr);
             #region A_Fix
 
             // Unlike OverSpeed, the type is taken from the device and not forced.
-            Typ = (ModuleType)moduleGrudData.typ;
+            Typ = (ModuleType)moduleGrundData.typ;
 
             SingleValueString sv1 = new SingleValueString();
             // Strips NUL padding from the fixed-width device field. The label is limited to 0 to
             // 18 characters.
-            sv1.value = moduleGrudData.au16UserBezeichnung.Replace("\0", string.Empty);
+            sv1.value = moduleGrundData.au16UserBezeichnung.Replace("\0", string.Empty);
             sv1.max = 18;
             sv1.min = 0;
             UserDescription[0] = sv1;

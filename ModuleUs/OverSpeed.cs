@@ -93,30 +93,30 @@ namespace ModuleUs
             Invert = false;
             Drehrichtungsabhaenging = true;
             Unterdrehzahl = true;
-            List<SingleValueDouble[]> test = new List<SingleValueDouble[]>();
+            List<SingleValueDouble[]> emptySwitches = new List<SingleValueDouble[]>();
 
 
             // The same array instance is added several times. This is harmless only because the
             // Switches setter copies each row.
-            SingleValueDouble[] switche = new SingleValueDouble[5];
-            switche[0].value = 0;
-            switche[1].value = 0;
-            switche[2].value = 0;
-            switche[3].value = 0;
-            switche[4].value = 0;
+            SingleValueDouble[] emptyRow = new SingleValueDouble[5];
+            emptyRow[0].value = 0;
+            emptyRow[1].value = 0;
+            emptyRow[2].value = 0;
+            emptyRow[3].value = 0;
+            emptyRow[4].value = 0;
 
-            test.Add(switche);
-            test.Add(switche);
+            emptySwitches.Add(emptyRow);
+            emptySwitches.Add(emptyRow);
 
             if (!IsMultiModule)
             {
-                test.Add(switche);
-                test.Add(switche);
-                test.Add(switche);
-                test.Add(switche);
+                emptySwitches.Add(emptyRow);
+                emptySwitches.Add(emptyRow);
+                emptySwitches.Add(emptyRow);
+                emptySwitches.Add(emptyRow);
             }
 
-            Switches = test;
+            Switches = emptySwitches;
 
 
             // Passing false keeps the labels already read from the device.
@@ -286,23 +286,23 @@ namespace ModuleUs
         {
             Init = true;
             IProtokoll prot = ProtokollFactory.Get();
-            SysGrundDatenGenericModule moduleGrudData = (SysGrundDatenGenericModule)prot.GetModuleById(ModuleNbr);
+            SysGrundDatenGenericModule moduleGrundData = (SysGrundDatenGenericModule)prot.GetModuleById(ModuleNbr);
             #region A_Fix
 
             Typ = ModuleType.sos_Master;
 
             SingleValueString sv1 = new SingleValueString();
-            sv1.value = moduleGrudData.au16UserBezeichnungS1.Replace("\0", string.Empty);
+            sv1.value = moduleGrundData.au16UserBezeichnungS1.Replace("\0", string.Empty);
             sv1.max = 18;
             sv1.min = 0;
 
             SingleValueString sv2 = new SingleValueString();
-            sv2.value = moduleGrudData.au16UserBezeichnungS2.Replace("\0", string.Empty);
+            sv2.value = moduleGrundData.au16UserBezeichnungS2.Replace("\0", string.Empty);
             sv2.max = 18;
             sv2.min = 0;
 
             SingleValueString sv3 = new SingleValueString();
-            sv3.value = moduleGrudData.au16UserBezeichnungS3.Replace("\0", string.Empty);
+            sv3.value = moduleGrundData.au16UserBezeichnungS3.Replace("\0", string.Empty);
             sv3.max = 18;
             sv3.min = 0;
 
@@ -384,8 +384,8 @@ namespace ModuleUs
             s2Invert = sos.s2_Invert;
             s3Invert = sos.s3_Invert;
 
-            VersionCpu1 = moduleGrudData.grundDaten.szVersNummerCPU1;
-            VersionCpu2 = moduleGrudData.grundDaten.szVersNummerCPU2;
+            VersionCpu1 = moduleGrundData.grundDaten.szVersNummerCPU1;
+            VersionCpu2 = moduleGrundData.grundDaten.szVersNummerCPU2;
 
             #endregion
             Init = false;

@@ -246,13 +246,13 @@ namespace ModuleUs
                         listOfPos.Add(pos[0]);
                         listOfPos.Add(pos[1]);
                     }
-                    double[] possitions = listOfPos.ToArray();
+                    double[] positions = listOfPos.ToArray();
                     
 
-                    for (int pos = 1; pos <= possitions.Length; pos++)
+                    for (int pos = 1; pos <= positions.Length; pos++)
                     {
                         SingleValueDouble posValue = new SingleValueDouble();
-                        posValue.value = possitions[pos - 1];
+                        posValue.value = positions[pos - 1];
                         HlpExtension.SetValueForValueType<PosSwitchListStruct>(
                             typeof(PosSwitchListStruct).GetField("p" + pos.ToString()), ref temp, posValue);
 

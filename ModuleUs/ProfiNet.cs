@@ -13,7 +13,7 @@ namespace ModuleUs
     [global::System.Serializable]
     public class ProfiNet : ModuleAbstract, IControlUnit
     {
-        string decription = "";
+        string description = "";
         bool isProfiNet = false;
         bool profiSafe = false;
 
@@ -48,7 +48,7 @@ namespace ModuleUs
         public ProfiNet(bool profiNet)
         {
             isProfiNet = profiNet;
-            decription = "ProfiNet";
+            description = "ProfiNet";
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace ModuleUs
             var single = ((SysGrundDatenGenericModule)objTemp2);
             SingleValueString str1 = new SingleValueString
             {
-                value = this.decription,
+                value = this.description,
                 max = 18,
                 min = 0
             };

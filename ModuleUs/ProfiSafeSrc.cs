@@ -13,7 +13,7 @@ namespace ModuleUs
     [global::System.Serializable]
     public class ProfiSafeSrc : ModuleAbstract, IControlUnit
     {
-        string decription = "";
+        string description = "";
         bool isProfiNet = false;
         bool profiSafe = false;
 
@@ -54,11 +54,11 @@ namespace ModuleUs
             
             if (profiNet)
             {
-                decription = "ProfiNet";
+                description = "ProfiNet";
             }
             else
             {
-                decription = "ProfiBus";
+                description = "ProfiBus";
             }
             
         }
@@ -108,7 +108,7 @@ namespace ModuleUs
             var single = ((SysGrundDatenGenericModule)objTemp2);
             SingleValueString str1 = new SingleValueString
             {
-                value = this.decription,
+                value = this.description,
                 max = 18,
                 min = 0
             };

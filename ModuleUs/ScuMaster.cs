@@ -910,13 +910,13 @@ namespace ModuleUs {
         /// </summary>
         /// <returns>Returns true if save interface present</returns>
         private bool isSafe() {
-            bool isSave = false;
+            bool safe = false;
             DeviceTypeHeader deviceType = ProtokollFactory.Get().GetDeviceType();
             if (deviceType == DeviceTypeHeader.UsSlimKompakt || deviceType == DeviceTypeHeader.ProfiSafe) {
-                isSave = true;
+                safe = true;
             }
 
-            return isSave;
+            return safe;
         }
 
         /// <summary>
@@ -962,15 +962,15 @@ namespace ModuleUs {
 
             // The preset enable goes to the device as a byte flag: 0xAA when enabled, 0x55 when
             // disabled.
-            byte presetEninable = 0x55;
+            byte presetEnableByte = 0x55;
             if (this.presetEnable) {
-                presetEninable = 0xAA;
+                presetEnableByte = 0xAA;
             }
 
             // In mode 3 (speed, per the case label in writeMasterData) no preset is written. In
             // every other mode the enable byte and the value are sent.
             if (this.Betriebsart != 3) {//wenn es kein Master im Drehzahl Modus ist presize schreiben
-                this.masterData.WrUserParaPreset(presetEninable, this.presetValue);
+                this.masterData.WrUserParaPreset(presetEnableByte, this.presetValue);
             }
 
 
@@ -1010,7 +1010,7 @@ namespace ModuleUs {
             _log.ChangeVarInCfg("SerialNr", this.masterData.MaschNr);
             // The system settings have to come first, because they set Ident, which
             // WriteValuesToDevice later compares against the requested id.
-            this.initSysTemSettings();
+            this.initSystemSettings();
             this.initBasicSettingsTab();
             this.initOptionsTab();
             this.Ressolution = this.masterData.Ressolution;
@@ -1026,7 +1026,7 @@ namespace ModuleUs {
         /// <summary>
         /// Initialize the system tab
         /// </summary>
-        private void initSysTemSettings() {
+        private void initSystemSettings() {
             this.nMax = new SingleValueDouble(this.masterData.NMax);
             this.articelCode = this.masterData.ArtikelCode;
             this.VersionCpu1 = this.masterData.Cpu1VersNr;
@@ -1125,19 +1125,19 @@ namespace ModuleUs {
             csvExport.Add("currentPower", DataType.GetDoubleEng((double)this.CurrentPower.Value));
             csvExport.Add("currentDrive", DataType.GetDoubleEng((double)this.CurrentDrive.Value));
             csvExport.Add("currentPossition", DataType.GetDoubleEng((double)this.CurrentPossition.Value));
-            string ioEnAbled = "false";
+            string ioEn = "false";
             if (this.ioEnabled) {
-                ioEnAbled = "true";
+                ioEn = "true";
             }
 
-            csvExport.Add("ioEnabled", ioEnAbled);
+            csvExport.Add("ioEnabled", ioEn);
 
-            string presEnabled = "false";
+            string posSpeedEn = "false";
             if (this.posSpeedEnabled) {
-                presEnabled = "true";
+                posSpeedEn = "true";
             }
 
-            csvExport.Add("posSpeedEnabled", presEnabled);
+            csvExport.Add("posSpeedEnabled", posSpeedEn);
             csvExport.Add("pos1", DataType.GetDoubleEng((double)this.Pos1.Value));
             csvExport.Add("pos2", DataType.GetDoubleEng((double)this.Pos2.Value));
             csvExport.Add("nMax", DataType.GetDoubleEng((double)this.NMax.Value));
