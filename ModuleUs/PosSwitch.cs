@@ -199,22 +199,22 @@ namespace ModuleUs
             {
                 try
                 {
-                    objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, (int)this.ModuleNbr,(byte)Typ);
+                    objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, this.ModuleNbr,(byte)Typ);
                     // Typ has just been set to PosSwitch, which cannot equal every one of the
                     // listed types at once. Because of that, any result that is a PosSwitchStruct
                     // or an OverSpeedStruct is discarded here.
-                    if (((objTmp is OverSpeedStruct) && ((byte) Typ != (byte) ModuleType.OverSpeedSw)) ||
-                        ((objTmp is PosSwitchStruct) && ((byte) Typ != (byte) ModuleType.PosSwitch)) ||
-                        ((objTmp is OverSpeedStruct) && ((byte) Typ != (byte) ModuleType.OverSpeedSwFl)) ||
-                        ((objTmp is PosSwitchStruct) && ((byte) Typ != (byte) ModuleType.PosSwitchFl)) ||
-                        ((objTmp is PosSwitchStruct) && ((byte) Typ != (byte) ModuleType.PosSwitchSIL)) ||
-                        ((objTmp is PosSwitchStruct) && ((byte) Typ != (byte) ModuleType.PosSwitchFlSIL)) ||
-                        ((objTmp is PosSwitchStruct) && ((byte) Typ != (byte) ModuleType.PosSwitchSIL_enDat)) ||
-                        ((objTmp is PosSwitchStruct) && ((byte) Typ != (byte) ModuleType.PosSwitchFlSIL_enDat)) ||
-                        ((objTmp is OverSpeedStruct) && ((byte) Typ != (byte) ModuleType.OverSpeedSwSIL)) ||
-                        ((objTmp is OverSpeedStruct) && ((byte) Typ != (byte) ModuleType.OverSpeedSwFlSIL)) ||
-                        ((objTmp is OverSpeedStruct) && ((byte) Typ != (byte) ModuleType.OverSpeedSwSIL_enDat)) ||
-                        ((objTmp is OverSpeedStruct) && ((byte) Typ != (byte) ModuleType.OverSpeedSwFlSIL_enDat)))
+                    if (((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSw)) ||
+                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitch)) ||
+                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFl)) ||
+                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFl)) ||
+                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchSIL)) ||
+                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFlSIL)) ||
+                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchSIL_enDat)) ||
+                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFlSIL_enDat)) ||
+                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwSIL)) ||
+                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFlSIL)) ||
+                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwSIL_enDat)) ||
+                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFlSIL_enDat)))
                     {
                         objTmp = null;
                     }
@@ -318,7 +318,7 @@ namespace ModuleUs
         {
             // Write order matters: switch points go first, then the labels.
             this.MinSchaltAbstand = WritePosData();
-            ProtokollFactory.Get().WriteUserDescription((int)ModuleNbr, UserDescription.ToArray());
+            ProtokollFactory.Get().WriteUserDescription(ModuleNbr, UserDescription.ToArray());
         }
 
         /// <summary>

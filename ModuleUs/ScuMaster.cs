@@ -873,9 +873,9 @@ namespace ModuleUs {
             // the Exponent property hold. The range values are passed on as they are.
             this.masterData.Exponent = 0; // exponent
             this.masterData.Hysterese = this.Hysterese.value;
-            this.masterData.StromPos1 = ((double)this.Pos1.Value);
-            this.masterData.StromPos2 = ((double)this.Pos2.Value);
-            this.masterData.NMax = ((double)this.NMax.Value);
+            this.masterData.StromPos1 = this.Pos1.Value;
+            this.masterData.StromPos2 = this.Pos2.Value;
+            this.masterData.NMax = this.NMax.Value;
             this.masterData.PosSpeedEnable = this.posSpeedEnabled;
             this.masterData.Einheit = this.Unit;
             this.masterData.Faktor = this.Factor;
@@ -1118,13 +1118,13 @@ namespace ModuleUs {
             csvExport.Add("UserDescription", this.UserDescription[0].value);
             csvExport.Add("Betriebsart", this.betriebsart.ToString());
             csvExport.Add("KalibCalulationMethod", this.KalibCalulationMethod.ToString());
-            csvExport.Add("LowerBorder", DataType.GetDoubleEng((double)this.rangeSettings.LowerBorder.Value));
-            csvExport.Add("UpperBorder", DataType.GetDoubleEng((double)this.rangeSettings.UpperBorder.Value));            
-            csvExport.Add("LowerKalibPos", DataType.GetDoubleEng((double)this.rangeSettings.LowerKalibPos.Value));
-            csvExport.Add("UpperKalibPos", DataType.GetDoubleEng((double)this.rangeSettings.UpperKalibPos.Value));
-            csvExport.Add("currentPower", DataType.GetDoubleEng((double)this.CurrentPower.Value));
-            csvExport.Add("currentDrive", DataType.GetDoubleEng((double)this.CurrentDrive.Value));
-            csvExport.Add("currentPossition", DataType.GetDoubleEng((double)this.CurrentPossition.Value));
+            csvExport.Add("LowerBorder", DataType.GetDoubleEng(this.rangeSettings.LowerBorder.Value));
+            csvExport.Add("UpperBorder", DataType.GetDoubleEng(this.rangeSettings.UpperBorder.Value));            
+            csvExport.Add("LowerKalibPos", DataType.GetDoubleEng(this.rangeSettings.LowerKalibPos.Value));
+            csvExport.Add("UpperKalibPos", DataType.GetDoubleEng(this.rangeSettings.UpperKalibPos.Value));
+            csvExport.Add("currentPower", DataType.GetDoubleEng(this.CurrentPower.Value));
+            csvExport.Add("currentDrive", DataType.GetDoubleEng(this.CurrentDrive.Value));
+            csvExport.Add("currentPossition", DataType.GetDoubleEng(this.CurrentPossition.Value));
             string ioEn = "false";
             if (this.ioEnabled) {
                 ioEn = "true";
@@ -1138,9 +1138,9 @@ namespace ModuleUs {
             }
 
             csvExport.Add("posSpeedEnabled", posSpeedEn);
-            csvExport.Add("pos1", DataType.GetDoubleEng((double)this.Pos1.Value));
-            csvExport.Add("pos2", DataType.GetDoubleEng((double)this.Pos2.Value));
-            csvExport.Add("nMax", DataType.GetDoubleEng((double)this.NMax.Value));
+            csvExport.Add("pos1", DataType.GetDoubleEng(this.Pos1.Value));
+            csvExport.Add("pos2", DataType.GetDoubleEng(this.Pos2.Value));
+            csvExport.Add("nMax", DataType.GetDoubleEng(this.NMax.Value));
             // The 4or20 column mirrors the overflow flag, which is the same value that
             // IoVerhaltenGrenzUeber sends to the device.
             if (this.overflow) {
@@ -1161,7 +1161,7 @@ namespace ModuleUs {
             csvExport.Add("factorExponent", this.factorExponent.ToString());
             csvExport.Add("MaschinenNr", this.maschinenNr);
             csvExport.Add("DeviceType", this.articelCode);
-            csvExport.Add("presetValue", DataType.GetDoubleEng((double)this.presetValue));
+            csvExport.Add("presetValue", DataType.GetDoubleEng(this.presetValue));
             string presetEn = "false";
             if (this.PresetEnable) {
                 presetEn = "true";
