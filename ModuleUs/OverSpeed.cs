@@ -592,12 +592,9 @@ namespace ModuleUs
             retval.Add("TerminalBox", KlemmkastenNbr.ToString());
 
             // Masterfunktionalität
-            string dly = Delay.ToString().ToLower();
-            string drhg = Drehrichtungsabhaenging.ToString().ToLower();
-            string utdzh = Unterdrehzahl.ToString().ToLower();
-            retval.Add("boolDelay", dly);
-            retval.Add("boolDreh", drhg);
-            retval.Add("boolUnter", utdzh);
+            retval.Add("boolDelay", Delay.ToString().ToLower());
+            retval.Add("boolDreh", Drehrichtungsabhaenging.ToString().ToLower());
+            retval.Add("boolUnter", Unterdrehzahl.ToString().ToLower());
 
             // Keys are "s{row}p{1..4}" in engineering format and "s{row}delay" for the fifth
             // value. For example, row 2 gives s2p1 to s2p4 and s2delay.
@@ -623,37 +620,28 @@ namespace ModuleUs
             }
 
             // Ausgang nicht aktiv bei Fehler
-            string e1s1IsErrorOut = s1IsErrorOut.ToString().ToLower();
-            string e2IsErrorOut = s2IsErrorOut.ToString().ToLower();
-            string e3IsErrorOut = s3IsErrorOut.ToString().ToLower();
-            retval.Add("s1_isErrorOut", e1s1IsErrorOut);
+            retval.Add("s1_isErrorOut", s1IsErrorOut.ToString().ToLower());
             // Multi-module items use only output 1, so the S2/S3 flags are left out.
             if (!IsMultiModule)
             {
-                retval.Add("s2_isErrorOut", e2IsErrorOut);
-                retval.Add("s3_isErrorOut", e3IsErrorOut);
+                retval.Add("s2_isErrorOut", s2IsErrorOut.ToString().ToLower());
+                retval.Add("s3_isErrorOut", s3IsErrorOut.ToString().ToLower());
             }
 
             // Sollabstand bis Fehler
-            string e1IsErrorOutOverWrite = s1IsErrorOutOverWrite.ToString().ToLower();
-            string e2IsErrorOutOverWrite = s2IsErrorOutOverWrite.ToString().ToLower();
-            string e3IsErrorOutOverWrite = s3IsErrorOutOverWrite.ToString().ToLower();
-            retval.Add("s1_isErrorOutOverWrite", e1IsErrorOutOverWrite);
+            retval.Add("s1_isErrorOutOverWrite", s1IsErrorOutOverWrite.ToString().ToLower());
             if (!IsMultiModule)
             {
-                retval.Add("s2_isErrorOutOverWrite", e2IsErrorOutOverWrite);
-                retval.Add("s3_isErrorOutOverWrite", e3IsErrorOutOverWrite);
+                retval.Add("s2_isErrorOutOverWrite", s2IsErrorOutOverWrite.ToString().ToLower());
+                retval.Add("s3_isErrorOutOverWrite", s3IsErrorOutOverWrite.ToString().ToLower());
             }
 
             // Ausgang invertieren
-            string e1Invert = s1Invert.ToString().ToLower();
-            string e2Invert = s2Invert.ToString().ToLower();
-            string e3Invert = s3Invert.ToString().ToLower();
-            retval.Add("s1_Invert", e1Invert);
+            retval.Add("s1_Invert", s1Invert.ToString().ToLower());
             if (!IsMultiModule)
             {
-                retval.Add("s2_Invert", e2Invert);
-                retval.Add("s3_Invert", e3Invert);
+                retval.Add("s2_Invert", s2Invert.ToString().ToLower());
+                retval.Add("s3_Invert", s3Invert.ToString().ToLower());
             }
 
             return retval;

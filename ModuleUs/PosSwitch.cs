@@ -125,7 +125,7 @@ namespace ModuleUs
                 switches[pos] = val2Add;
                 SetChange(ref switchesHasChanged);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 retVal = false;
             }
@@ -219,7 +219,7 @@ namespace ModuleUs
                         objTmp = null;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // A failed read is passed on. Only a module that stores no data gets the
                     // three-empty-switch template, so no template overwrites the device's switches.
@@ -343,12 +343,9 @@ namespace ModuleUs
                 ret.Add("s" + i + "p2", DataType.GetDoubleEng(item.p2.Value));
                 ret.Add("s" + i + "p3", DataType.GetDoubleEng(item.p3.Value));
                 ret.Add("s" + i + "p4", DataType.GetDoubleEng(item.p4.Value));
-                string invert = item.invert.ToString().ToLower();
-                ret.Add("s" + i+ "invert", invert);
-                string iserror = item.isErrorOut.ToString().ToLower();
-                ret.Add("s" + i + "isErrorOut", iserror);
-                string isoverwri = item.isErrorOutOverWriten.ToString().ToLower();
-                ret.Add("s" + i+ "isErrorOutOverWrite", isoverwri);
+                ret.Add("s" + i+ "invert", item.invert.ToString().ToLower());
+                ret.Add("s" + i + "isErrorOut", item.isErrorOut.ToString().ToLower());
+                ret.Add("s" + i+ "isErrorOutOverWrite", item.isErrorOutOverWriten.ToString().ToLower());
 
                 i++;
             }

@@ -96,10 +96,9 @@ namespace ModuleUs
         /// </summary>
         public void FillModuleFromProtokoll(string masterIdent, int exponent, object objTemp = null)
         {
-            this.Init = true; //during init status of module noch report notification about changes            
-            object objTemp2 = ProtokollFactory.Get().GetModuleById(this.ModuleNbr);
+            this.Init = true; //during init status of module no report notification about changes            
+            SysGrundDatenGenericModule genericModule = (SysGrundDatenGenericModule)ProtokollFactory.Get().GetModuleById(this.ModuleNbr);
             this.Typ = ModuleType.ModulProfiNet;
-            var single = ((SysGrundDatenGenericModule)objTemp2);
             SingleValueString str1 = new SingleValueString
             {
                 value = this.description,
@@ -119,8 +118,8 @@ namespace ModuleUs
                 min = 0
             };
             this.UserDescription = new List<SingleValueString>() { str1, str2, str3 };
-            this.VersionCpu1 = single.grundDaten.szVersNummerCPU1;
-            this.VersionCpu2 = single.grundDaten.szVersNummerCPU2;
+            this.VersionCpu1 = genericModule.grundDaten.szVersNummerCPU1;
+            this.VersionCpu2 = genericModule.grundDaten.szVersNummerCPU2;
             this.Ident = masterIdent + "-" + this.ModuleNbr;
             this.Init = false;
         }

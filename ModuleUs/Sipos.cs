@@ -56,8 +56,7 @@ namespace ModuleUs {
             // end, after the versions and the maximum slip are read.
             Init = true;
             SysGrundDatenGenericModule dat = (SysGrundDatenGenericModule)ProtokollFactory.Get().GetModuleById(ModuleNbr);
-            var module = ModuleType.SIPOS;
-            Typ = module;
+            Typ = ModuleType.SIPOS;
 
             // The device pads labels with NUL characters; stripping them keeps the stored and
             // exported text free of trailing padding. Each label allows 0 to 18 characters.
