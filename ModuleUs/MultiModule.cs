@@ -81,7 +81,7 @@ namespace ModuleUs
             if (objTmp == null)
             {
                 // The parameters are read but not applied to this object.
-                objTmp = prot.ReadParaAsMassData("RdUserParaModulSw", ModuleNbr, (byte)Typ);
+                objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, ModuleNbr, (byte)Typ);
             }
 
             if (objTmp != null)

@@ -320,7 +320,7 @@ namespace ModuleUs
             {
                 try
                 {
-                    objTmp = prot.ReadParaAsMassData("RdUserParaModulSw", ModuleNbr, (byte)Typ);
+                    objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, ModuleNbr, (byte)Typ);
                     // Discards a parameter block that doesn't match the expected type. Typ was
                     // just set to sos_Master, so an OverSpeedStruct is kept.
                     if ((objTmp is OverSpeedStruct && Typ != ModuleType.sos_Master) || (objTmp is PosSwitchStruct && Typ != ModuleType.ps_Master))

@@ -888,14 +888,14 @@ namespace ModuleUs {
                 // Only operating modes 2, 3 and 4 write basic settings. Any other Betriebsart
                 // value writes nothing when basic settings are requested, and the options tab is
                 // not written either.
-                switch (this.Betriebsart) {                    
-                    case 2://position
+                switch ((Betriebsart)this.Betriebsart) {                    
+                    case DataStructSetLib.Betriebsart.position:
                         this.masterData.WrUserParaBasicPos(this.masterData.UntereSysGrenze, this.masterData.ObereSysGrenze, this.masterData.PresetValue, this.masterData.Faktor.value, this.masterData.Einheit, (Betriebsart)this.Betriebsart);
                         break;
-                    case 3://geschwindigkeit
+                    case DataStructSetLib.Betriebsart.geschwindigkeit:
                         this.masterData.WrUserParaBasicSpeed();
                         break;
-                    case 4://flow
+                    case DataStructSetLib.Betriebsart.flow:
                         this.masterData.WrUserParaBasicPos(this.masterData.UntereSysGrenze, this.masterData.ObereSysGrenze, this.masterData.PresetValue, this.masterData.Faktor.value, this.masterData.Einheit, (Betriebsart)this.Betriebsart);
                         break;
                 }
@@ -967,9 +967,9 @@ namespace ModuleUs {
                 presetEnableByte = 0xAA;
             }
 
-            // In mode 3 (speed, per the case label in writeMasterData) no preset is written. In
-            // every other mode the enable byte and the value are sent.
-            if (this.Betriebsart != 3) {//wenn es kein Master im Drehzahl Modus ist presize schreiben
+            // In speed mode no preset is written. In every other mode the enable byte and the value
+            // are sent.
+            if ((Betriebsart)this.Betriebsart != DataStructSetLib.Betriebsart.geschwindigkeit) {//wenn es kein Master im Drehzahl Modus ist presize schreiben
                 this.masterData.WrUserParaPreset(presetEnableByte, this.presetValue);
             }
 
