@@ -220,14 +220,14 @@ namespace ModuleUs
                     retval = Newtonsoft.Json.JsonConvert.DeserializeObject<OverSpeed>(jo.ToString(), SpecifiedSubclassConversion);
                     // Switches is read a second time and assigned explicitly. Its setter
                     // deep-copies each entry into a five-element array.
-                    List<SingleValueDouble[]> overSpeedswitches = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingleValueDouble[]>>(jo["Switches"].ToString(), SpecifiedSubclassConversion);
-                    ((OverSpeed)retval).Switches = overSpeedswitches;
+                    List<SingleValueDouble[]> overSpeedSwitches = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingleValueDouble[]>>(jo["Switches"].ToString(), SpecifiedSubclassConversion);
+                    ((OverSpeed)retval).Switches = overSpeedSwitches;
                     // The list starts with three slots, so default deserialization could append to
                     // them instead of replacing them. Clearing and then adding the saved entries
                     // leaves exactly the saved labels.
-                    List<SingleValueString> UserDescription = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingleValueString>>(jo["UserDescription"].ToString(), SpecifiedSubclassConversion);
+                    List<SingleValueString> overSpeedDescriptions = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingleValueString>>(jo["UserDescription"].ToString(), SpecifiedSubclassConversion);
                     ((OverSpeed)retval).UserDescription.Clear();
-                    ((OverSpeed)retval).UserDescription.AddRange(UserDescription);
+                    ((OverSpeed)retval).UserDescription.AddRange(overSpeedDescriptions);
                     break;
                 case ModuleType.ps_Master:
                 case ModuleType.ps_sil2_Master:
@@ -236,9 +236,9 @@ namespace ModuleUs
                 case ModuleType.ps_sil2_Master_Bus:
                 case ModuleType.whs_Master_Bus:
                     retval = Newtonsoft.Json.JsonConvert.DeserializeObject<PosSwitch>(jo.ToString(), SpecifiedSubclassConversion);
-                    List<SingleValueString> UserDescription2 = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingleValueString>>(jo["UserDescription"].ToString(), SpecifiedSubclassConversion);
+                    List<SingleValueString> posSwitchDescriptions = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingleValueString>>(jo["UserDescription"].ToString(), SpecifiedSubclassConversion);
                     ((PosSwitch)retval).UserDescription.Clear();
-                    ((PosSwitch)retval).UserDescription.AddRange(UserDescription2);
+                    ((PosSwitch)retval).UserDescription.AddRange(posSwitchDescriptions);
                     break;
                 case ModuleType.profiSafeSrc:
                     retval = Newtonsoft.Json.JsonConvert.DeserializeObject<ProfiSafeSrc>(jo.ToString(), SpecifiedSubclassConversion);

@@ -17,8 +17,8 @@ namespace ModuleUs
     {
         #region Fields
         bool invertHasChanged = false;
-        bool nuHasChanged = false;
-        bool novHasChanged = false;
+        bool unterdrehzahlHasChanged = false;
+        bool drehrichtungsabhaengingHasChanged = false;
         bool delayHasChanged = false;
         bool s1ActivHasChanged = false;
         bool s2ActivHasChanged = false;
@@ -412,7 +412,7 @@ namespace ModuleUs
             set
             {
                 unterdrehzahl = value;
-                SetChange(ref nuHasChanged);
+                SetChange(ref unterdrehzahlHasChanged);
             }
 
         }
@@ -426,7 +426,7 @@ namespace ModuleUs
             set
             {
                 drehrichtungsabhaenging = value;
-                SetChange(ref novHasChanged);
+                SetChange(ref drehrichtungsabhaengingHasChanged);
             }
 
         }

@@ -761,8 +761,8 @@ namespace ModuleUs {
         /// Gets or sets a list of all further modules
         /// </summary>
         public List<ModuleAbstract> Modules {
-            get { return this.module; }
-            set { this.module = value; }
+            get { return this.modules; }
+            set { this.modules = value; }
         }
 
         /// <summary>
@@ -778,7 +778,7 @@ namespace ModuleUs {
         /// </summary>
         /// <param name="mod"> The module you'd like to add</param>
         public void AddModule(ModuleAbstract mod) {
-            this.module.Add(mod);
+            this.modules.Add(mod);
         }
 
         /// <summary>
@@ -794,7 +794,7 @@ namespace ModuleUs {
             else {
                 // Every submodule whose Ident matches is written, not only the first. Each one has
                 // to implement IControlUnit, otherwise the cast throws.
-                foreach (ModuleAbstract mod in this.module) {
+                foreach (ModuleAbstract mod in this.modules) {
                     if (mod.Ident.Equals(id, StringComparison.Ordinal)) {
                         ((IControlUnit)mod).WriteData2Device();
                     }
@@ -1239,7 +1239,7 @@ namespace ModuleUs {
             // The master's row always comes first, followed by the submodules in list order. Every
             // submodule must implement IControlUnit.
             allModules.Add(this.GetStringValCsvExport());
-            foreach (ModuleAbstract mod in this.module) {
+            foreach (ModuleAbstract mod in this.modules) {
                 allModules.Add(((IControlUnit)mod).GetStringValCsvExport());
             }
 
@@ -1267,7 +1267,7 @@ namespace ModuleUs {
         /// <summary>
         /// list with all modules beside the master-module --> maybe empty
         /// </summary>
-        private List<ModuleAbstract> module = new List<ModuleAbstract>();
+        private List<ModuleAbstract> modules = new List<ModuleAbstract>();
 
         /// <summary>
         /// variable for the protokoll-data of the master-modul
