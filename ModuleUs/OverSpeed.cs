@@ -318,20 +318,13 @@ namespace ModuleUs
             Switches.Clear();
             if (objTmp == null)
             {
-                try
-                {
-                    objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, ModuleNbr, (byte)Typ);
-                    // Discards a parameter block that doesn't match the expected type. Typ was
-                    // just set to sos_Master, so an OverSpeedStruct is kept.
-                    if ((objTmp is OverSpeedStruct && Typ != ModuleType.sos_Master) || (objTmp is PosSwitchStruct && Typ != ModuleType.ps_Master))
-                        objTmp = null;
-                }
-                catch (Exception)
-                {
-                    // A failed read is passed on, so no default template overwrites the device's
-                    // parameters.
-                    throw;
-                }
+                // A failed read is passed on, so no default template overwrites the device's
+                // parameters.
+                objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, ModuleNbr, (byte)Typ);
+                // Discards a parameter block that doesn't match the expected type. Typ was
+                // just set to sos_Master, so an OverSpeedStruct is kept.
+                if ((objTmp is OverSpeedStruct && Typ != ModuleType.sos_Master) || (objTmp is PosSwitchStruct && Typ != ModuleType.ps_Master))
+                    objTmp = null;
             }
 
             bool paraRdSuccess = false;

@@ -197,33 +197,26 @@ namespace ModuleUs
 
             if (objTmp == null)
             {
-                try
+                // A failed read is passed on. Only a module that stores no data gets the
+                // three-empty-switch template, so no template overwrites the device's switches.
+                objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, this.ModuleNbr,(byte)Typ);
+                // Typ has just been set to PosSwitch, which cannot equal every one of the
+                // listed types at once. Because of that, any result that is a PosSwitchStruct
+                // or an OverSpeedStruct is discarded here.
+                if (((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSw)) ||
+                    ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitch)) ||
+                    ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFl)) ||
+                    ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFl)) ||
+                    ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchSIL)) ||
+                    ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFlSIL)) ||
+                    ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchSIL_enDat)) ||
+                    ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFlSIL_enDat)) ||
+                    ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwSIL)) ||
+                    ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFlSIL)) ||
+                    ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwSIL_enDat)) ||
+                    ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFlSIL_enDat)))
                 {
-                    objTmp = prot.ReadParaAsMassData(PortCmd.RdUserParaModulSw, this.ModuleNbr,(byte)Typ);
-                    // Typ has just been set to PosSwitch, which cannot equal every one of the
-                    // listed types at once. Because of that, any result that is a PosSwitchStruct
-                    // or an OverSpeedStruct is discarded here.
-                    if (((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSw)) ||
-                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitch)) ||
-                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFl)) ||
-                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFl)) ||
-                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchSIL)) ||
-                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFlSIL)) ||
-                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchSIL_enDat)) ||
-                        ((objTmp is PosSwitchStruct) && (Typ != ModuleType.PosSwitchFlSIL_enDat)) ||
-                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwSIL)) ||
-                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFlSIL)) ||
-                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwSIL_enDat)) ||
-                        ((objTmp is OverSpeedStruct) && (Typ != ModuleType.OverSpeedSwFlSIL_enDat)))
-                    {
-                        objTmp = null;
-                    }
-                }
-                catch (Exception)
-                {
-                    // A failed read is passed on. Only a module that stores no data gets the
-                    // three-empty-switch template, so no template overwrites the device's switches.
-                    throw;
+                    objTmp = null;
                 }
             }
 
