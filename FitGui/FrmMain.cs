@@ -99,8 +99,7 @@ namespace FitGui
                     // layout stays.
                     picScu.Visible = false;
                     lblUnitInfo.Visible = false;
-                    panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
-                    panMain.Controls.Clear();
+                    clearModules();
                 }
                 
                 // nur bestimmte kennungen werden berechnet
@@ -134,6 +133,15 @@ namespace FitGui
         }
 
         /// <summary>
+        /// Disposes the module controls, so their window handles are freed, and empties the panel.
+        /// </summary>
+        private void clearModules()
+        {
+            panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
+            panMain.Controls.Clear();
+        }
+
+        /// <summary>
         /// Builds the module panel from a code such as "USC42--I-DD-A" and counts modules: A or D
         /// count 1, double tokens and ERC pairs count 2, and bus tokens count 1. Returns false
         /// above 7 modules. An unknown token, or A/D tokens on ERC40, throws.
@@ -154,8 +162,7 @@ namespace FitGui
                 isErc = true;
             }
 
-            panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
-            panMain.Controls.Clear();
+            clearModules();
 
             int moduleCount = 0;
             int index = id.IndexOf("-");
@@ -626,8 +633,7 @@ namespace FitGui
             }
             this.fillGrid();
             // Clears modules built for the previous family. A new code needs generate again.
-            panMain.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
-            panMain.Controls.Clear();
+            clearModules();
         }
 
         private void setVisibeValue(bool isVis)
